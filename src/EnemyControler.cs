@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.AI;
 
@@ -65,5 +66,14 @@ public class EnemyControler : MonoBehaviour
     {
         attacking = false;
         animator.SetBool("Attacking", false);
+    }
+
+    /// <summary>
+    /// Waits two seconds for the Dead animation, then removes the enemy.
+    /// </summary>
+    IEnumerator DeathEffect()
+    {
+        yield return new WaitForSeconds(2f);
+        Destroy(gameObject);
     }
 }
