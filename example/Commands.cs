@@ -73,9 +73,9 @@ public static class Commands
                 default: Console.WriteLine("not understood: " + line); return;
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException or FormatException or ArgumentException or InvalidOperationException or NullReferenceException)
+        catch (Exception e)
         {
-            Console.WriteLine("not understood: " + line);
+            Console.WriteLine($"not understood: {line} ({e.Message})");
             return;
         }
         Host.Frame(Step);

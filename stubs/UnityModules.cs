@@ -96,8 +96,13 @@ namespace UnityEngine.SceneManagement
         public static readonly List<Action> scenes = new List<Action>();
 
         /// <summary>
-        /// At the end of the frame every object not kept goes and the scene is built.
+        /// At the end of the frame every object not kept goes and the scene is built; as in Unity,
+        /// an index outside the build list loads nothing.
         /// </summary>
-        public static void LoadScene(int sceneBuildIndex) => Host.sceneToLoad = sceneBuildIndex;
+        public static void LoadScene(int sceneBuildIndex)
+        {
+            if (sceneBuildIndex >= 0 && sceneBuildIndex < scenes.Count) Host.sceneToLoad = sceneBuildIndex;
+            else Debug.Log("Scene " + sceneBuildIndex + " is not in the build list.");
+        }
     }
 }

@@ -371,8 +371,8 @@ public class GameTests
         RectTransform panel = Find<RectTransform>("BattlePanel");
         Run("send BattlePanel PopElement");
         Vector2 popped = panel.sizeDelta;
-        Run("send BattlePanel PopElement");
-        Assert.True(panel.sizeDelta.x <= popped.x);
+        panel.gameObject.SendMessage("PopElement");
+        Assert.Equal(popped, panel.sizeDelta);
         Run("wait 0.6");
         Assert.Equal(Vector2.zero, panel.sizeDelta);
     }
