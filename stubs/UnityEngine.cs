@@ -77,7 +77,7 @@ namespace UnityEngine
 
         public GameObject gameObject => go;
         public Transform transform => go.transform;
-        public override string name { get => go.name; set => go.name = value; }
+        public override string name => go.name;
         public T GetComponent<T>() => go.GetComponent<T>();
     }
 
