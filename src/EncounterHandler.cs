@@ -85,7 +85,7 @@ public class EncounterHandler : MonoBehaviour
         }
         intruderNotificationText.DOFade(1f, 0.5f);
         // The banner waits one second then moves 2000 units up out of view.
-        intruderNotification.DOMoveY(intruderNotification.anchoredPosition.y + 2000, 0.5f).SetDelay(1f).SetEase(Ease.InBack);
+        intruderNotification.DOAnchorPos(intruderNotification.anchoredPosition + new Vector2(0, 2000), 0.5f).SetDelay(1f).SetEase(Ease.InBack);
         RefreshDeck();
     }
 
@@ -260,15 +260,17 @@ public class EncounterHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// The index is kept so the replacement lands in the same slot and position.
+    /// The slot comes from the card's start position, as the hand is shorter while other
+    /// replacements are on their way. Deselected before the discard tween, so the drop back on
+    /// deselect does not override it.
     /// </summary>
     public void DiscardCurrentCard()
     {
-        int oldIndex = currentDeck.IndexOf(selectedCard);
+        int oldIndex = cardAnchoredPositions.IndexOf(selectedCard.startPos);
         currentDeck.Remove(selectedCard);
+        EventSystem.current.SetSelectedGameObject(null);
         selectedCard.Discarded();
         selectedCard = null;
-        EventSystem.current.SetSelectedGameObject(null);
         StartCoroutine(SummonNewCard(oldIndex));
     }
 
@@ -279,15 +281,17 @@ public class EncounterHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// The one-second wait matches the discard animation.
+    /// The one-second wait matches the discard animation; a battle that ended meanwhile deals no
+    /// card.
     /// </summary>
     IEnumerator SummonNewCard(int oldIndex)
     {
         yield return new WaitForSeconds(1f);
+        if (enemies.Count == 0) yield break;
         EncounterCard card = Instantiate(availableCards[Random.Range(0, availableCards.Count)], Vector3.zero, Quaternion.identity, cardsHolder);
         RectTransform cardRectTransform = card.transform.GetComponent<RectTransform>();
         cardRectTransform.anchoredPosition = cardAnchoredPositions[oldIndex];
         cardRectTransform.localRotation = Quaternion.Euler(0, 0, 0);
-        currentDeck.Insert(oldIndex, card);
+        currentDeck.Insert(Mathf.Min(oldIndex, currentDeck.Count), card);
     }
 }

@@ -99,6 +99,7 @@ public class MainMenuHandler: MonoBehaviour
             mainPage.SetActive(true);
             creditsPage.SetActive(false);
             pausePage.SetActive(false);
+            inGameplay = false;
         }
         else if (targetPage == "Play")
         {
@@ -117,6 +118,7 @@ public class MainMenuHandler: MonoBehaviour
             HUD.SetActive(false);
             pausePage.SetActive(false);
             winPage.SetActive(true);
+            inGameplay = false;
         }
         else if (targetPage == "Quit")
         {

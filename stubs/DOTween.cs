@@ -126,9 +126,6 @@ namespace DG.Tweening
         public static Tween DOScale(this Transform target, Vector3 endValue, float duration) =>
             DOTween.Make(() => target.localScale, v => target.localScale = v, endValue, duration, Lerp);
 
-        public static Tween DOMoveY(this Transform target, float endValue, float duration) =>
-            DOTween.To(() => target.position.y, y => target.position = new Vector3(target.position.x, y, target.position.z), endValue, duration);
-
         public static Tween DOLocalRotate(this Transform target, Vector3 endValue, float duration) =>
             DOTween.Make(() => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration, Lerp);
 

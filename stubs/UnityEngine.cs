@@ -255,6 +255,7 @@ namespace UnityEngine
 
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
         public static float Clamp01(float value) => Math.Clamp(value, 0, 1);
+        public static int Min(int a, int b) => Math.Min(a, b);
 
         /// <summary>
         /// A critically damped spring toward the nearest turn of target, over Time.deltaTime.

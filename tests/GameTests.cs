@@ -70,6 +70,7 @@ public class GameTests
         Run("send Menu ChangePage Win");
         Assert.True(Find("WinPage").activeSelf);
         Assert.False(Find("HUD").activeSelf);
+        Assert.Null(Cursor.current);
         Run("send Menu ChangePage Quit");
         Assert.True(Application.hasQuit);
     }
@@ -84,6 +85,9 @@ public class GameTests
         Run("key Escape");
         Assert.False(Find("PausePage").activeSelf);
         Assert.True(Find("HUD").activeSelf);
+        Run("key Escape", "send Menu ChangePage Main", "key Escape");
+        Assert.False(Find("PausePage").activeSelf);
+        Assert.Null(Cursor.current);
     }
 
     [Fact]
@@ -232,7 +236,6 @@ public class GameTests
         Battle();
         EncounterHandler encounter = EncounterHandler.instance;
         EncounterCard card = Find<EncounterCard>("Strike(Clone)");
-        int slot = encounter.currentDeck.IndexOf(card);
         Run("set Strike(Clone) EncounterCard successProbability 1");
         Play("Strike(Clone)", 1);
         Assert.Equal(70, Enemy().health);
@@ -240,10 +243,11 @@ public class GameTests
         Assert.True(Enemy().animator.GetBool("Damaged"));
         Assert.Equal("Hit", Sounds().Last());
         Assert.InRange(Player().health, 80, 90);
+        // The last slot's card is played before the first replacement lands.
+        Play("FireBlast(Clone)#2", 2);
         Run("wait 1");
         Assert.False(card);
-        Assert.Equal(4, encounter.currentDeck.Count);
-        Assert.Equal(encounter.cardAnchoredPositions[slot], encounter.currentDeck[slot].GetComponent<RectTransform>().anchoredPosition);
+        Assert.Equal(encounter.cardAnchoredPositions, encounter.currentDeck.Select(c => c.GetComponent<RectTransform>().anchoredPosition));
     }
 
     [Fact]
@@ -314,14 +318,16 @@ public class GameTests
         Run("set Goblin(Clone) EncounterEnemy health 10", "set Goblin(Clone)#2 EncounterEnemy health 10", "set Strike(Clone) EncounterCard successProbability 1");
         EncounterEnemy first = Enemy(1);
         Play("Strike(Clone)", 1);
+        Assert.Equal("Death", Sounds().Last());
+        // The last kill comes before the Strike's replacement, which then deals none.
+        Play("FireBlast(Clone)", 2);
         Run("wait 1");
         Assert.True(first.animator.GetBool("Dead"));
         Assert.False(first.collider.enabled);
         Assert.Equal(0, first.healthbarFill.color.a);
-        Assert.Equal("Death", Sounds().Last());
-        Play("FireBlast(Clone)", 2);
         Assert.Equal(2, Player().MoveSpeed);
         Assert.Empty(EncounterHandler.instance.currentDeck);
+        Assert.Empty(Find("Cards").transform);
         Assert.Equal("Player", Rig().camTarget.name);
         Assert.Equal("Exploring", Music());
         Assert.True(Find("WinPage").activeSelf);
