@@ -126,7 +126,7 @@ public class EncounterHandler : MonoBehaviour
         {
             EncounterCard card = Instantiate(availableCards[Random.Range(0, availableCards.Count)], Vector3.zero, Quaternion.identity, cardsHolder);
             card.transform.GetComponent<RectTransform>().anchoredPosition = cardAnchoredPositions[i];
-            card.transform.GetComponent<RectTransform>().localRotation = Quaternion.Euler(0, 0, 0);
+            card.transform.GetComponent<RectTransform>().localRotation = Quaternion.identity;
             currentDeck.Add(card);
         }
     }
@@ -291,7 +291,7 @@ public class EncounterHandler : MonoBehaviour
         EncounterCard card = Instantiate(availableCards[Random.Range(0, availableCards.Count)], Vector3.zero, Quaternion.identity, cardsHolder);
         RectTransform cardRectTransform = card.transform.GetComponent<RectTransform>();
         cardRectTransform.anchoredPosition = cardAnchoredPositions[oldIndex];
-        cardRectTransform.localRotation = Quaternion.Euler(0, 0, 0);
+        cardRectTransform.localRotation = Quaternion.identity;
         currentDeck.Insert(Mathf.Min(oldIndex, currentDeck.Count), card);
     }
 }
