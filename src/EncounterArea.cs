@@ -30,8 +30,7 @@ public class EncounterArea : MonoBehaviour
                 GameObject e = Instantiate(enemyPrefab, enemies.transform);
                 e.transform.position = t.position;
                 e.transform.rotation = t.rotation;
-                EncounterEnemy encEnemy = e.GetComponent<EncounterEnemy>();
-                EncounterHandler.instance.enemies.Add(encEnemy);
+                EncounterHandler.instance.enemies.Add(e.GetComponent<EncounterEnemy>());
                 // Camera target and the flag are set inside the loop, so an empty spawnPoints list
                 // leaves the area re-triggerable and the camera unmoved.
                 cameraHandler.camTarget = camSpot;

@@ -276,7 +276,7 @@ public class EncounterHandler : MonoBehaviour
 
     IEnumerator ResetAnimatorBools(EncounterEnemy targetEnemy, string relevantAnim)
     {
-        yield return new WaitForSeconds(0.5f); ;
+        yield return new WaitForSeconds(0.5f);
         targetEnemy.animator.SetBool(relevantAnim, false);
     }
 

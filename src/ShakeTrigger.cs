@@ -10,7 +10,6 @@ public class ShakeTrigger : MonoBehaviour
     /// </summary>
     public void Stomp()
     {
-        Vector3 pos = transform.position;
-        CameraShake.CameraShaker.Shake(new CameraShake.BounceShake(shakeParams, pos));
+        CameraShake.CameraShaker.Shake(new CameraShake.BounceShake(shakeParams, transform.position));
     }
 }
