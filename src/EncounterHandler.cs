@@ -39,8 +39,8 @@ public class EncounterHandler : MonoBehaviour
     public ClickableWorldObject selectedEnemy;
     public ClickableWorldObject selectedEnemy2;
 
-    private float defualtWalkSpeed;
-    private float defualtSprintSpeed;
+    private float defaultWalkSpeed;
+    private float defaultSprintSpeed;
 
     bool winner;
 
@@ -60,8 +60,8 @@ public class EncounterHandler : MonoBehaviour
     void Start()
     {
         // Saved before any encounter zeroes them, so StopEncounter can restore them.
-        defualtWalkSpeed = player.MoveSpeed;
-        defualtSprintSpeed = player.SprintSpeed;
+        defaultWalkSpeed = player.MoveSpeed;
+        defaultSprintSpeed = player.SprintSpeed;
     }
 
     void Update()
@@ -92,8 +92,8 @@ public class EncounterHandler : MonoBehaviour
     public void StopEncounter()
     {
         AudioHandler.instance.PlayMusic(0);
-        player.MoveSpeed = defualtWalkSpeed;
-        player.SprintSpeed = defualtSprintSpeed;
+        player.MoveSpeed = defaultWalkSpeed;
+        player.SprintSpeed = defaultSprintSpeed;
         foreach (MenuElementMover moverElement in encounterElements)
         {
             moverElement.AnimateElement(false);
@@ -224,12 +224,12 @@ public class EncounterHandler : MonoBehaviour
             }
 
             selectedEnemy.GetComponent<EncounterEnemy>().arrow.DOFade(0, 0.3f);
-            EncounterEnemy targetEnemy2f = null;
+            EncounterEnemy secondTargetEnemy = null;
             if(selectedCard.preRequisite_Select2Enemies && selectedEnemy2)
             {
-                targetEnemy2f = selectedEnemy2.GetComponent<EncounterEnemy>();
-                if(targetEnemy2f!=null)
-                    targetEnemy2f.arrow.DOFade(0, 0.3f);
+                secondTargetEnemy = selectedEnemy2.GetComponent<EncounterEnemy>();
+                if(secondTargetEnemy!=null)
+                    secondTargetEnemy.arrow.DOFade(0, 0.3f);
             }
 
             // Targets are cleared on both hit and block so the next card starts fresh.
